@@ -1,0 +1,5 @@
+public class UnitInfo
+{
+  public int count;
+  public int moved;
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using UnityEngine.SceneManagement;
+using TMPro;
+
+public class WinnerScreenManager : MonoBehaviour
+{
+  public string toScene;
+
+  void OnEnable()
+  {
+  }
+
+  void OnDisable()
+  {
+  }
+
+  public void PlayAgain()
+  {
+    UI.HideScreen(UIManager.instance.WinnerScreen, false, 0);
+    GameManager.instance.EndTurn(GameManager.EndTurnState.NewGame);
+  }
+
+  public void Exit()
+  {
+    SceneManager.LoadScene(toScene);
+  }
+}
