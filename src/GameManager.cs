@@ -76,8 +76,10 @@ public class GameManager : MonoBehaviour
 
     public void LoadSettings()
     {
-	InputManager.instance.mio.dragThresh=5.0f;
-	InputManager.instance.dragSpeed=5.0f;
+	InputManager.instance.mio.dragThresh=PlayerPrefs.GetInt(Prefs.DragThresh, 5);
+	InputManager.instance.dragSpeed=PlayerPrefs.GetInt(Prefs.DragSpeed, 5);
+	sliderDragThresh.value=InputManager.instance.mio.dragThresh;
+	sliderDragSpeed.value=InputManager.instance.dragSpeed;
     }
 
     /// <summary>

@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// Toggle showing imageOn or imageOff in checkBox and raising eventOnChange on each click.
 /// </summary>
-public class ICheck : MonoBehaviour, UIPointerHandler
+public class ICheck : MonoBehaviour, IMouse
 {
     public Image checkBox;
     public Sprite imageOff;

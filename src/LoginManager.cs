@@ -51,7 +51,7 @@ public class LoginManager : MonoBehaviour, Listener
 
   [Header("Login")]
   public TMP_InputField inputUser, inputPass;
-  public ICheckBox inputRememberMe;
+  public ICheck inputRememberMe;
   
   public bool useLoginSite;
   public string loginSite;
@@ -218,13 +218,13 @@ public class LoginManager : MonoBehaviour, Listener
         string p = "";
         if(PlayerPrefs.GetInt("$.r")==1)
         { 
-          inputRememberMe.isChecked = true;
+          inputRememberMe.checkOn = true;
           u = PlayerPrefs.GetString("$.u");
           p = PlayerPrefs.GetString("$.p");
         }
         else 
         { 
-          inputRememberMe.isChecked = false;
+          inputRememberMe.checkOn = false;
           PlayerPrefs.SetString("$.u", "");
           PlayerPrefs.SetString("$.p", "");
           u = "";
@@ -268,13 +268,13 @@ public class LoginManager : MonoBehaviour, Listener
 		}
 	}
 
-  public void Remember_OnClick() { PlayerPrefs.SetInt("$.r", inputRememberMe.isChecked ? 1 : 0); }
+  public void Remember_OnClick() { PlayerPrefs.SetInt("$.r", inputRememberMe.checkOn ? 1 : 0); }
 
   public void ClearData_OnClick() 
   { 
 		inputUser.text = "";
 		inputPass.text = "";
-    inputRememberMe.isChecked = false;
+    inputRememberMe.checkOn = false;
 
     PlayerPrefs.SetString("$.u", "");
     PlayerPrefs.SetString("$.p", "");
@@ -294,7 +294,7 @@ public class LoginManager : MonoBehaviour, Listener
 		username = inputUser.text.Length>0 ? inputUser.text : null;
     PlayerPrefs.SetString("$.u", username);
 
-		PlayerPrefs.SetInt("$.r", inputRememberMe.isChecked ? 1 : 0);
+		PlayerPrefs.SetInt("$.r", inputRememberMe.checkOn ? 1 : 0);
 
     Show(ScreenID.NONE);
 
@@ -308,7 +308,7 @@ public class LoginManager : MonoBehaviour, Listener
     username = inputUser.text;
     password = inputPass.text;
 
-    int remember = inputRememberMe.isChecked ? 1 : 0;
+    int remember = inputRememberMe.checkOn ? 1 : 0;
     PlayerPrefs.SetInt("$.r", remember);
     PlayerPrefs.SetString("$.u", remember==1? username : "");
     PlayerPrefs.SetString("$.p", remember==1? password : "");
@@ -358,7 +358,7 @@ public class LoginManager : MonoBehaviour, Listener
 
   public void GotoRegister_OnClick() 
   { 
-    PlayerPrefs.SetInt("$.r", inputRememberMe.isChecked ? 1 : 0);
+    PlayerPrefs.SetInt("$.r", inputRememberMe.checkOn ? 1 : 0);
 
     Show(ScreenID.REGISTER); 
   }

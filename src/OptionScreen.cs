@@ -13,6 +13,9 @@ public class OptionScreen : MonoBehaviour {
     public static bool isShowing;
     public static bool isSelected;
     public static bool value = false;
+    void Awake() {
+        instance = this;
+    }
     public static void ShowOptions(string captionText, string positiveText, string negativeText) {
         instance.CaptionText.text = captionText;
         instance.PositiveOptionText.text = positiveText;

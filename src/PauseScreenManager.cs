@@ -51,9 +51,11 @@ public class PauseScreenManager : MonoBehaviour {
         SceneManager.LoadScene("Title");
     }
     public void OnDragThreshChange() {
-
+        InputManager.instance.mio.dragThresh = GameManager.instance.sliderDragThresh.value;
+        tmpInputValue.text = (int)InputManager.instance.mio.dragThresh + "";
     }
     public void OnDragSpeecChange() {
-
+        InputManager.instance.dragSpeed = GameManager.instance.sliderDragSpeed.value;
+        tmpMoveSpeedValue.text = (int)InputManager.instance.dragSpeed + "";
     }
 }
