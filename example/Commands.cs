@@ -102,14 +102,9 @@ namespace Example
                         GameObject go = Find(rest);
                         Vector3 pos = go.transform.position;
                         Mouse(pos, true);
-                        Send(go, "enter", pos);
-                        Send(go, "down", pos);
-                        Engine.Frame();
+                        Engine.Frame(() => { Send(go, "enter", pos); Send(go, "down", pos); });
                         Mouse(pos, false);
-                        Send(go, "up", pos);
-                        Send(go, "click", pos);
-                        Send(go, "exit", pos);
-                        Engine.Frame();
+                        Engine.Frame(() => { Send(go, "up", pos); Send(go, "click", pos); Send(go, "exit", pos); });
                         break;
                     }
                 case "slide":
@@ -121,10 +116,7 @@ namespace Example
                         // a hair past the value, so a whole number reads back whole
                         Vector3 pos = go.transform.position + new Vector3(r.xMin + t * r.width + 0.01f, 0, 0);
                         Input.SetMousePosition(pos);
-                        Send(go, "beginDrag", pos);
-                        Send(go, "drag", pos);
-                        Send(go, "endDrag", pos);
-                        Engine.Frame();
+                        Engine.Frame(() => { Send(go, "beginDrag", pos); Send(go, "drag", pos); Send(go, "endDrag", pos); });
                         break;
                     }
                 case "type":

@@ -67,13 +67,15 @@ namespace UnityEngine
             return go;
         }
 
-        public static void Frame()
+        // events: the pointer events the EventSystem sends this frame, before the scripts' Update.
+        public static void Frame(Action events = null)
         {
             Input.NextFrame();
             Time.deltaTime = fixedDeltaTime;
             now += fixedDeltaTime;
             Time.time = (float)now;
             Time.frameCount++;
+            if (events != null) events();
 
             List<MonoBehaviour> list = new List<MonoBehaviour>();
             foreach (GameObject go in SceneObjects(false))

@@ -1,0 +1,72 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class EditorTests
+    {
+        static Transform Obj(string path) { return Harness.Find<Transform>(path); }
+
+        static Color Card(int k) { return Obj("Region (" + k + ") Board/Background").GetComponent<Image>().color; }
+
+        [Fact]
+        public void E1_GridAndRegionListAddRemovePick()
+        {
+            Harness.Start("Editor");
+            Harness.Run("wait 0.2\n");
+            Assert.Equal(144, Obj("/Hexes").childCount);
+            Assert.Equal("HexBase (143)", Obj("/Hexes").GetChild(143).name);
+            string o = Harness.Run("press Add Region\npress Add Region\n");
+            Assert.EndsWith("[text] Region (0) Board/Text = \"Region (0) Board [ 0] \"\n[text] Region (1) Board/Text = \"Region (1) Board [ 0] \"\n", o);
+            Assert.Equal(new Color(0, 1, 0), Card(0));
+            Harness.Run("press Region (1) Board\n");
+            Assert.Equal(new Color(1, 0, 0), Card(0));
+            Assert.Equal(new Color(0, 1, 0), Card(1));
+            Harness.Run("press Remove Region\nwait 0.1\n");
+            Assert.Equal(1, Obj("/Map").childCount);
+            Assert.Equal(1, Obj("Region List/Content").childCount);
+        }
+
+        [Fact]
+        public void E2_EditModesPaintInTheEditAreaAndWasdMovesTheCamera()
+        {
+            Harness.Start("Editor");
+            Harness.Run("wait 0.2\npress Add Region\n");
+            string o = Harness.Run("click HexBase (13)\npress Capital\nclick HexBase (13)\n");
+            Assert.Contains("Region (0) Board [ 1] ", o);
+            Assert.Contains("[text] Canvas/Function = \"Capital\"", o);
+            Assert.Equal("HexBase (13)", Obj("/Map/Region (0)").GetComponent<Region>().capital.name);
+            Assert.Equal("Capital", Obj("HexBase (13)").GetComponent<MeshRenderer>().material.GetTexture("_MainTex").name);
+            Assert.Contains("Region (0) Board [ 8] ", Harness.Run("press Region Template 0\nclick HexBase (50)\n"));
+            Assert.Equal("HexBase (50)", Obj("/Map/Region (0)").GetComponent<Region>().capital.name);
+            Assert.Contains("Region (0) Board [ 7] ", Harness.Run("press Remove Hex\nclick HexBase (13)\n"));
+            Assert.Equal("Hexes", Obj("HexBase (13)").parent.name);
+            Harness.Run("press Ocean\nclick HexBase (100)\n");
+            Assert.Equal("Ocean", Obj("HexBase (100)").parent.name);
+
+            Transform cam = Obj("Main Camera");
+            Harness.Run("hold A\nwait 1\nrelease A\nhold W\nwait 1\nrelease W\n");
+            Assert.InRange(cam.position.x, -11.2f, -10.7f);
+            Assert.InRange(cam.position.z, -1.5f, -1f);
+            // hex 11 is now right of the edit area, under the region list
+            Harness.Run("press Add Hex\nclick HexBase (11)\n");
+            Assert.Equal("Hexes", Obj("HexBase (11)").parent.name);
+        }
+
+        [Fact]
+        public void E3_FileSliderSaveAndLoad()
+        {
+            Harness.Start("Editor");
+            string o = Harness.Run("wait 0.2\nslide File Slider 8\npress Load\nwait 0.5\n");
+            Assert.Contains("[text] Canvas/File = \"8\"", o);
+            Assert.Contains("[text] Region (15) Board/Text = \"Region (15) Board [ 7] \"", o);
+            Assert.Equal(16, Obj("/Map").childCount);
+            Assert.Equal(32, Obj("/Ocean").childCount);
+            Harness.Run("slide File Slider 3\npress Save\n");
+            string map = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", "Maps", "8.txt"));
+            Assert.Equal(map, File.ReadAllText(Path.Combine(Application.persistentDataPath, "3.txt")));
+        }
+    }
+}
