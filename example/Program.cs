@@ -34,6 +34,7 @@ namespace Example
             }
             Register();
             Engine.LoadScene(scene);
+            Engine.Frame();
             Commands.Run(Console.In);
         }
     }

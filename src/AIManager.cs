@@ -281,13 +281,12 @@ public class AIManager : MonoBehaviour {
 
 			//Deploying
 			goReg = Region.GetActedRegions(playerID);
-			// Deployment starts at a random region and goes round the list; rid never reaches max,
-			// so the last region in the list never receives units.
+			// Deployment starts at a random region and goes round the list.
 			int max = goReg.Count - 1;
 			int rid = Dice.Roll(0, max);
 			
 			for (int i = 0; i < goReg.Count; i++) {
-				rid = (rid >= max ? 0 : rid);
+				rid = (rid > max ? 0 : rid);
 				Region regionTemp = goReg[rid].GetComponent<Region>();
 
 				// Purchases are placed one unit per region in the order Red, Blue, White.
@@ -321,7 +320,7 @@ public class AIManager : MonoBehaviour {
 			// Second pass spreads any remaining purchases over all owned regions, pausing briefly
 			// after each so placement is visible.
 			for (int i = 0; i < max * 2; i++) {
-				rid = (rid >= max ? 0 : rid);
+				rid = (rid > max ? 0 : rid);
 				Region regionTemp = goReg[rid].GetComponent<Region>();
 
 				if (PurchaseScreenManager.instance.unitsPurchased[playerID,

@@ -189,8 +189,6 @@ public class InputManager : MonoBehaviour {
     /// Clamps each axis to its bounds; bounds store the minimum in x and the maximum in y.
     /// </summary>
     public void CheckCamera() {
-        // cPos is read before any clamp, so when both axes are out of range the later z clamp
-        // writes back the unclamped x.
         Vector3 cPos = instance.mainCamera.transform.position;
         if (instance.mainCamera.transform.position.x < instance.cameraBoundsX.x) {
             instance.mainCamera.transform.position = new Vector3(instance.cameraBoundsX.x, cPos.y, cPos.z);
@@ -199,10 +197,10 @@ public class InputManager : MonoBehaviour {
             instance.mainCamera.transform.position = new Vector3(instance.cameraBoundsX.y, cPos.y, cPos.z);
         }
         if (instance.mainCamera.transform.position.z < instance.cameraBoundsZ.x) {
-            instance.mainCamera.transform.position = new Vector3(cPos.x, cPos.y, instance.cameraBoundsZ.x);
+            instance.mainCamera.transform.position = new Vector3(instance.mainCamera.transform.position.x, cPos.y, instance.cameraBoundsZ.x);
         }
         if (instance.mainCamera.transform.position.z > instance.cameraBoundsZ.y) {
-            instance.mainCamera.transform.position = new Vector3(cPos.x, cPos.y, instance.cameraBoundsZ.y);
+            instance.mainCamera.transform.position = new Vector3(instance.mainCamera.transform.position.x, cPos.y, instance.cameraBoundsZ.y);
         }
     }
 }

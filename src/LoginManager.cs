@@ -143,7 +143,7 @@ public class LoginManager : MonoBehaviour, Listener
     // Escape
     if(Input.GetKeyDown(KeyCode.Escape))
     {
-      //x
+      Show(ScreenID.NONE);
     }
   }
 

@@ -73,11 +73,12 @@ namespace Tests
         public void G2_PurchaseWithinThePointsThenDone()
         {
             StartGame();
-            string log = Harness.Run("press Buy INF\npress Buy TNK\npress Buy ART\npress Purchase Help\npress Purchase Help Close");
-            Assert.Contains("INF Bought = \"1\"", log);
-            Assert.Contains("TNK Bought = \"1\"", log);
+            int points = GameManager.instance.productionPoints[0];
+            Assert.InRange(points, 8, 10);
+            string log = Harness.Run("press Buy TNK\npress Buy TNK\npress Buy ART\npress Purchase Help\npress Purchase Help Close");
+            Assert.Contains("TNK Bought = \"2\"", log);
             Assert.DoesNotContain("ART Bought", log);
-            Assert.Contains("Points = \"0\"", log);
+            Assert.Contains("Points = \"" + (points - 8) + "\"", log);
             Assert.Contains("[show] Canvas/PurchaseScreen/PurchaseHelpScreen", log);
             Assert.Contains("[hide] Canvas/PurchaseScreen/PurchaseHelpScreen", log);
             Assert.Equal(2, PurchaseScreenManager.instance.UnitsRemaining());
@@ -153,6 +154,7 @@ namespace Tests
         public void G6_EndTurnPlacesUnitsThenTheComputerPlays()
         {
             StartGame();
+            int points = GameManager.instance.productionPoints[0] - 4;
             Harness.Run("press Buy INF\npress Buy INF\npress Purchase Done\nwait 0.1");
             Region own = Regions(0)[0];
             int inf = own.unit[0].count;
@@ -171,7 +173,7 @@ namespace Tests
             Assert.Equal(0, GameManager.instance.playerTurn);
             Assert.Contains("[show] Canvas/PurchaseScreen", log);
             Assert.Equal(flag0, Commands.Find("Flag Border").transform.position);
-            Assert.Equal(2 + 2 * Region.Controlled(0), GameManager.instance.productionPoints[0]);
+            Assert.Equal(points + 2 * Region.Controlled(0), GameManager.instance.productionPoints[0]);
         }
 
         [Fact]
@@ -241,8 +243,8 @@ namespace Tests
             float z = cam.position.z;
             Harness.Run("hold W\nwait 0.5\nrelease W");
             Assert.InRange(cam.position.z, z + 4.5f, z + 5.5f);
-            Harness.Run("hold A\nwait 3\nrelease A");
-            Assert.Equal(-10, cam.position.x, 2);
+            Harness.Run("hold A\nhold S\nwait 3\nrelease A\nrelease S");
+            Assert.Equal(new Vector3(-10, 8, -35), cam.position);
             float x = cam.position.x;
             Harness.Run("drag -100 0");
             Assert.True(cam.position.x > x);

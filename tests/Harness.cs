@@ -29,6 +29,7 @@ namespace Tests
         {
             Fresh(seed);
             Engine.LoadScene(scene);
+            Engine.Frame();
         }
 
         /// <summary>

@@ -23,7 +23,6 @@ namespace Tests
             server.Start(port);
             LoginScene.server = "http://127.0.0.1:" + port + "/";
             Harness.Start("Login");
-            Run("wait 0.1"); // Start runs before any input
         }
 
         public void Dispose() { server.Stop(); }
@@ -135,9 +134,10 @@ namespace Tests
             Run("key Tab");
             Assert.Equal("User", EventSystem.current.currentSelectedGameObject.name);
 
-            string o = Run("type Password pw", "press Remember Me", "key Return", W);
-            Assert.Contains("[listener] login success carol", o);
+            Run("type Password pw", "press Remember Me");
             Assert.Equal(1, PlayerPrefs.GetInt("$.r"));
+            string o = Run("key Return", W);
+            Assert.Contains("[listener] login success carol", o);
             Assert.Equal("carol", Pref("$.u"));
             Assert.Equal("pw", Pref("$.p"));
 

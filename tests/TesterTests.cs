@@ -19,6 +19,7 @@ namespace Tests
         {
             Harness.Start("Tester");
             string o = Harness.Run("wait 0.1\n");
+            o = Harness.output.ToString();
             Assert.Contains("[log] screen space : True\n[log] ref res : (1920.00, 1080.00)\n[log] count : 3\n[log] after count : 2\n", o);
             Assert.Contains("[text] Canvas/Tester Screen/Tester Text = \"value : x\"", o);
             Assert.Contains("[text] Canvas/Slider Screen/Slider Value = \"0\"", o);

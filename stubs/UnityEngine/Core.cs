@@ -93,16 +93,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
-            if (type == typeof(RectTransform))
-            {
-                if (tr is RectTransform) return tr;
-                RectTransform rt = new RectTransform();
-                rt.go = this;
-                tr.ReplaceWith(rt);
-                components[components.IndexOf(tr)] = rt;
-                tr = rt;
-                return rt;
-            }
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             Engine.Refresh(this, c);

@@ -81,18 +81,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        // Moves hierarchy and placement to a replacement transform (Transform -> RectTransform).
-        internal void ReplaceWith(Transform t)
-        {
-            t.localPos = localPos; t.localRot = localRot; t.localScl = localScl;
-            t.parentTr = parentTr;
-            if (parentTr != null) parentTr.children[parentTr.children.IndexOf(this)] = t;
-            t.children.AddRange(children);
-            foreach (Transform c in children) c.parentTr = t;
-            children.Clear();
-            parentTr = null;
-        }
     }
 
     // rect is centred on the object's position; on screen a UI object covers position +- size/2.
