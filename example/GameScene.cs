@@ -62,8 +62,8 @@ namespace Example
             Example.Build.Obj("AIManager", null).AddComponent<AIManager>();
 
             UIManager uim = Example.Build.Obj("UIManager", null).AddComponent<UIManager>();
-            uim.MainOverlay = MainOverlay(ui, game);
             uim.PlayerDisplayScreen = PlayerDisplay(ui);
+            uim.MainOverlay = MainOverlay(ui, game, uim.PlayerDisplayScreen.GetComponent<HelpScreenManager>());
             uim.PurchaseScreen = Purchase(ui, out uim.PurchaseHelpScreen);
             uim.PlaceUnitsScreen = PlaceUnits(ui, cam, mio);
             uim.MoveUnitScreen = MoveUnits(ui);
@@ -83,15 +83,17 @@ namespace Example
             }
         }
 
-        static GameObject MainOverlay(Transform ui, GameManager game)
+        static GameObject MainOverlay(Transform ui, GameManager game, HelpScreenManager help)
         {
             GameObject screen = Example.Build.Screen("MainOverlay", ui, false);
             MainOverlayManager overlay = screen.AddComponent<MainOverlayManager>();
             overlay.MessageText = Example.Build.Tmp("Message", screen.transform, 960, 1040);
             IButton menu = Example.Build.Button("Menu", screen.transform, 100, 1040, overlay.Menu);
+            IButton helpButton = Example.Build.Button("Help", screen.transform, 320, 1040, help.ShowHelp);
             IButton endTurn = Example.Build.Button("End Turn", screen.transform, 1800, 60, () => game.EndTurnClick(2));
             overlay.EndTurnButton = endTurn.GetComponent<Image>();
             menu.gameObject.tag = UIManager.TAG_MAIN_OVERLAY;
+            helpButton.gameObject.tag = UIManager.TAG_MAIN_OVERLAY;
             endTurn.gameObject.tag = UIManager.TAG_MAIN_OVERLAY;
             return screen;
         }
@@ -123,8 +125,6 @@ namespace Example
             Example.Build.Button("Help Next", help.helpScreen.transform, 1500, 100, help.ShowNextHelp);
             Example.Build.Button("Help Close", help.helpScreen.transform, 420, 100, help.HideHelp);
             help.helpScreen.SetActive(false);
-            IButton button = Example.Build.Button("Help", screen.transform, 320, 1040, help.ShowHelp);
-            button.gameObject.tag = UIManager.TAG_MAIN_OVERLAY;
             return screen;
         }
 

@@ -167,7 +167,6 @@ namespace UnityEngine
         internal bool awoken, onEnabled, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -14,24 +14,21 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1, Mouse2
     }
 
-    // Keys and buttons held are read live; Down/Up hold for the first frame after the change.
-    // The scroll delta set before a frame lasts for that frame only.
+    // Keys and buttons held are read live; Down/Up hold for the first frame after the change (no wheel here).
     public static class Input
     {
-        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
-        static HashSet<KeyCode> frameDown = new HashSet<KeyCode>(), frameUp = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
+        static HashSet<KeyCode> frameDown = new HashSet<KeyCode>();
         static readonly bool[] mouse = new bool[3], mouseDownPending = new bool[3], mouseUpPending = new bool[3];
         static readonly bool[] frameMouseDown = new bool[3], frameMouseUp = new bool[3];
         static readonly HashSet<string> buttons = new HashSet<string>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static Vector2 scrollPending, scroll;
 
         public static Vector3 mousePosition { get; private set; }
-        public static Vector2 mouseScrollDelta { get { return scroll; } }
+        public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
 
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return frameDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return frameUp.Contains(key); }
         public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && mouse[button]; }
         public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && frameMouseDown[button]; }
         public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 3 && frameMouseUp[button]; }
@@ -43,7 +40,7 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool down)
         {
             if (down && keys.Add(key)) keysDown.Add(key);
-            else if (!down && keys.Remove(key)) keysUp.Add(key);
+            else if (!down) keys.Remove(key);
         }
 
         public static void SetMouseButton(int button, bool down)
@@ -54,7 +51,6 @@ namespace UnityEngine
         }
 
         public static void SetMousePosition(Vector3 position) { mousePosition = position; }
-        public static void SetScroll(Vector2 delta) { scrollPending = delta; }
         public static void SetButton(string buttonName, bool down) { if (down) buttons.Add(buttonName); else buttons.Remove(buttonName); }
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
@@ -62,26 +58,21 @@ namespace UnityEngine
         internal static void NextFrame()
         {
             frameDown = new HashSet<KeyCode>(keysDown);
-            frameUp = new HashSet<KeyCode>(keysUp);
             keysDown.Clear();
-            keysUp.Clear();
             for (int i = 0; i < 3; i++)
             {
                 frameMouseDown[i] = mouseDownPending[i];
                 frameMouseUp[i] = mouseUpPending[i];
                 mouseDownPending[i] = mouseUpPending[i] = false;
             }
-            scroll = scrollPending;
-            scrollPending = Vector2.zero;
         }
 
         internal static void Clear()
         {
-            keys.Clear(); keysDown.Clear(); keysUp.Clear(); frameDown.Clear(); frameUp.Clear();
+            keys.Clear(); keysDown.Clear(); frameDown.Clear();
             for (int i = 0; i < 3; i++) mouse[i] = mouseDownPending[i] = mouseUpPending[i] = frameMouseDown[i] = frameMouseUp[i] = false;
             buttons.Clear();
             axes.Clear();
-            scroll = scrollPending = Vector2.zero;
             mousePosition = Vector3.zero;
         }
     }

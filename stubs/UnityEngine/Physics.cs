@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public Rect rect = new Rect(0, 0, 1, 1);
         public int cullingMask = -1;
 

@@ -69,7 +69,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue) { object v; return Data().TryGetValue(key, out v) && v is int i ? i : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { object v; return Data().TryGetValue(key, out v) && v is string s ? s : defaultValue; }
-        public static bool HasKey(string key) { return Data().ContainsKey(key); }
         public static void DeleteAll() { Data().Clear(); Save(); }
     }
 }

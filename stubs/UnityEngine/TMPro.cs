@@ -30,7 +30,6 @@ namespace TMPro
             set { string old = this.value; this.value = value ?? ""; Engine.TextChanged(this, old, this.value); }
         }
 
-        public bool isFocused { get { return EventSystem.current.currentSelectedGameObject == gameObject; } }
         public void Select() { EventSystem.current.SetSelectedGameObject(gameObject); }
     }
 }

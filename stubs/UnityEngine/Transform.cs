@@ -14,9 +14,6 @@ namespace UnityEngine
         internal Transform() { }
 
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-        public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
-        public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
         // Scale is applied per axis without shear (children of rotated, scaled parents are approximated).
         public Vector3 lossyScale
