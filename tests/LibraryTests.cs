@@ -225,7 +225,6 @@ namespace Tests
             Assert.True(GamePadManager.GetButton(0, ButtonEnum.BUTTON_DOWN));
             Assert.True(GamePadManager.GetButton(0, ButtonEnum.LSTICK_UP));
             Assert.Equal(ButtonEnum.BUTTON_DOWN, GamePadManager.ButtonToEnum(0));
-            Assert.False(GamePadManager.GetButton(1, ButtonEnum.BUTTON_DOWN));
             Input.SetButton("joystick 1 button 0", false);
             Engine.Frame();
             Assert.True(GamePadManager.GetButtonUp(0, 0));

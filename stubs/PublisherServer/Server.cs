@@ -31,7 +31,7 @@ namespace PublisherServer {
 		HttpListener listener;
 
 		// How long an account stays locked once its tries are used up.
-		public TimeSpan LockTime { get; set; } = TimeSpan.FromMinutes(5);
+		static readonly TimeSpan LockTime = TimeSpan.FromMinutes(5);
 
 		public Server(string masterCode, string storeCode, TextWriter output) {
 			if (string.IsNullOrEmpty(masterCode)) throw new ArgumentException("master code missing");
