@@ -75,7 +75,10 @@ namespace Example
             uim.MainMenu = Example.Build.Screen("MainMenu", ui);
             uim.MainMenu.AddComponent<MainMenuManager>();
             uim.MainMenu.SetActive(false);
-            uim.BlackScreen = Black();
+            // an opaque cover while the map loads; the fade from black is a canvas of its own
+            uim.BlackScreen = Example.Build.Screen("BlackScreen", ui);
+            uim.BlackScreen.GetComponent<Image>().color = Color.black;
+            Fade();
             // inactive at load: each gets its Awake when UIManager.Start first shows it
             foreach (GameObject screen in new GameObject[] { uim.PurchaseScreen, uim.PlaceUnitsScreen, uim.MoveUnitScreen, uim.BattleScreen, uim.AIScreen, uim.PauseScreen })
             {
@@ -277,15 +280,14 @@ namespace Example
             return screen;
         }
 
-        static GameObject Black()
+        static void Fade()
         {
-            Canvas canvas = Example.Build.Canvas("BlackScreen");
+            Canvas canvas = Example.Build.Canvas("FadeScreen");
             BlackScreenManager black = canvas.gameObject.AddComponent<BlackScreenManager>();
             black.canvas = canvas;
             black.fadeImage = Example.Build.Panel("Fade", canvas.transform, 960, 540, 1920, 1080).GetComponent<Image>();
             black.fadeImage.color = Color.black;
             black.fadeSpeed = 1;
-            return canvas.gameObject;
         }
     }
 }

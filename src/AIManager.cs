@@ -317,9 +317,9 @@ public class AIManager : MonoBehaviour {
 			goReg = Region.GetOwnedRegions(playerID);
 			max = goReg.Count - 1;
 			rid = Dice.Roll(0, max);
-			// Second pass spreads any remaining purchases over all owned regions, pausing briefly
-			// after each so placement is visible.
-			for (int i = 0; i < max * 2; i++) {
+			// Second pass goes twice round all owned regions with any remaining purchases, pausing
+			// briefly after each so placement is visible.
+			for (int i = 0; i < goReg.Count * 2; i++) {
 				rid = (rid > max ? 0 : rid);
 				Region regionTemp = goReg[rid].GetComponent<Region>();
 

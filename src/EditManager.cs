@@ -420,16 +420,14 @@ public class EditManager : MonoBehaviour
 	Stack stack=new Stack();
 
 
-	// Writes to persistentDataPath, while loading reads through MapManager.mapFile, so a saved map
-	// is not read back by this path.
+	// Writes to persistentDataPath, where CoLoad looks first.
 	string path=Application.persistentDataPath + dir + instance.mapID.ToString() + ".txt";
 	if(fio.OpenFileForWrite(path)==true)
 	{
 	GameObject[] regions = Region.GetAllRegions();
 	    stack=new Stack();
-	    // The header keeps the full region count, while regions with no hexes are left out of the
-	    // body, so the reader can expect more regions than were written.
-	    stack.PutInt(regions.Length);
+	    // The header counts only the regions with hexes, the ones written below.
+	    stack.PutInt(System.Array.FindAll(regions, r => r.transform.childCount>1).Length);
 	    fio.Out.WriteLine(stack.GetStack());
 	
 	int rcount=0;
@@ -511,8 +509,15 @@ public class EditManager : MonoBehaviour
 	  AndroidTextRscIO io=new AndroidTextRscIO();
 	    Stack stack=new Stack();
 
+	    // A map saved by the editor is read before the shipped one.
+	    FileIO fio=new FileIO();
+	    if(fio.OpenFileForRead(Application.persistentDataPath + dir + instance.mapID.ToString() + ".txt"))
+	    {
+		io.In=new System.IO.StringReader(fio.In.ReadToEnd());
+		fio.CloseFile();
+	    }
 
-	    if(io.OpenFileForRead(MapManager.instance.mapFile[(instance.mapID)])==true)
+	    if(io.In!=null || io.OpenFileForRead(MapManager.instance.mapFile[(instance.mapID)])==true)
 	    {
 		// read num regions
 

@@ -21,8 +21,8 @@ public class LoserScreenManager : MonoBehaviour {
 
     public void PlayAgain() {
         UI.HideScreen(UIManager.instance.LoserScreen);
-        // The screen is hidden first, then a new game starts through the turn system.
-        GameManager.instance.EndTurn(GameManager.EndTurnState.NewGame);
+        // The screen is hidden first, then the scene is loaded again for a new game.
+        SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
     public void Exit() {
         SceneManager.LoadScene(toScene);

@@ -19,7 +19,7 @@ public class WinnerScreenManager : MonoBehaviour
   public void PlayAgain()
   {
     UI.HideScreen(UIManager.instance.WinnerScreen, false, 0);
-    GameManager.instance.EndTurn(GameManager.EndTurnState.NewGame);
+    SceneManager.LoadScene(SceneManager.GetActiveScene().name);
   }
 
   public void Exit()

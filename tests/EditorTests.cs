@@ -1,4 +1,5 @@
 using System.IO;
+using Example;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -64,9 +65,18 @@ namespace Tests
             Assert.Contains("[text] Region (15) Board/Text = \"Region (15) Board [ 7] \"", o);
             Assert.Equal(16, Obj("/Map").childCount);
             Assert.Equal(32, Obj("/Ocean").childCount);
-            Harness.Run("slide File Slider 3\npress Save\n");
+            // an empty region is left out of the file, header included
+            Harness.Run("press Add Region\nslide File Slider 3\npress Save\n");
             string map = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", "Maps", "8.txt"));
             Assert.Equal(map, File.ReadAllText(Path.Combine(Application.persistentDataPath, "3.txt")));
+
+            // the saved map 3 is read back, not the shipped 9-region map
+            Harness.Run("press Load\nwait 0.5\n");
+            Assert.Equal(16, Obj("/Map").childCount);
+            PlayerPrefs.SetInt(GameManager.Prefs.MapID, 3);
+            Harness.Run("scene Game\nwait 2.5\n");
+            Assert.Equal(16, Region.GetAllRegions().Length);
+            Assert.True(Commands.Find("PurchaseScreen").activeSelf);
         }
     }
 }

@@ -10,9 +10,9 @@ namespace Tests
     /// </summary>
     public class GameTests
     {
-        static void StartGame(int players = 2, int mapID = 0)
+        static void StartGame(int players = 2, int mapID = 0, int seed = 3)
         {
-            Harness.Fresh(3);
+            Harness.Fresh(seed);
             PlayerPrefs.SetInt(GameManager.Prefs.PlayerCount, players);
             PlayerPrefs.SetInt(GameManager.Prefs.MapID, mapID);
             Engine.LoadScene("Game");
@@ -62,7 +62,8 @@ namespace Tests
                 Assert.Equal(4, Region.Controlled(p));
                 Assert.All(Regions(p), r => Assert.True(r.UnitPower() > 0 && r.regionBorders.Count > 0));
             }
-            Assert.Contains("[hide] BlackScreen", log);
+            // the black cover stays until the first turn is set, then the fade canvas clears
+            Assert.InRange(log.IndexOf("[hide] Canvas/BlackScreen"), log.IndexOf("Points = \"8\""), log.IndexOf("[hide] FadeScreen"));
             Vector3 strongest = Region.GetStrongestRegion(0).GetComponent<Region>().capital.position;
             Assert.Equal(strongest + new Vector3(0, 8, -9), Camera.main.transform.position);
             Assert.Contains("[text] Canvas/PurchaseScreen/Points = \"8\"", log);
@@ -153,13 +154,15 @@ namespace Tests
         [Fact]
         public void G6_EndTurnPlacesUnitsThenTheComputerPlays()
         {
-            StartGame();
+            // with seed 5 an own region lies under the End Turn button
+            StartGame(seed: 5);
             int points = GameManager.instance.productionPoints[0] - 4;
-            Harness.Run("press Buy INF\npress Buy INF\npress Purchase Done\nwait 0.1");
+            Harness.Run("press Buy INF\npress Buy INF\npress Purchase Done");
             Region own = Regions(0)[0];
             int inf = own.unit[0].count;
             string log = Harness.Run("press End Turn\npress Place End Turn\nclick INF");
             Assert.Contains("[show] Canvas/PlaceUnitsScreen", log);
+            Assert.Equal(2, PurchaseScreenManager.instance.UnitsRemaining());
             Assert.True(Commands.Find("PlaceUnitsScreen").activeSelf);
             Click(own);
             Click(own);
@@ -177,6 +180,23 @@ namespace Tests
         }
 
         [Fact]
+        public void G6_AComputerPlayerWithOneRegionPlacesWhatItBought()
+        {
+            StartGame();
+            Harness.Run("press Purchase Done");
+            Region last = Regions(1)[0];
+            foreach (GameObject g in Region.GetAllRegions()) g.GetComponent<Region>().playerID = 0;
+            last.playerID = 1;
+            last.unit[0].count = 1;
+            last.unit[1].count = last.unit[2].count = 0;
+            GameManager.instance.productionPoints[1] = 0;
+            Harness.Run("press End Turn\nwait 10");
+            Assert.Equal(0, GameManager.instance.playerTurn);
+            Assert.Equal(0, PurchaseScreenManager.instance.unitsPurchased[1, 0]);
+            Assert.Equal(2, last.UnitPower());
+        }
+
+        [Fact]
         public void G7_WinnerAndLoserScreens()
         {
             StartGame();
@@ -185,7 +205,12 @@ namespace Tests
             string log = Harness.Run("press End Turn");
             Assert.Contains("[show] Canvas/WinnerScreen", log);
             Assert.Contains("[audio] Fireworks", log);
-            Assert.Contains("[hide] Canvas/WinnerScreen", Harness.Run("press WinnerScreen Play Again"));
+            // a new deal on the same map, not the finished board
+            log = Harness.Run("press WinnerScreen Play Again\nwait 2.5");
+            Assert.Contains("[scene] Game", log);
+            Assert.Equal(9, Region.GetAllRegions().Length);
+            Assert.True(Region.Controlled(0) >= 4 && Region.Controlled(1) >= 4);
+            Assert.True(Commands.Find("PurchaseScreen").activeSelf);
 
             foreach (GameObject g in Region.GetAllRegions()) g.GetComponent<Region>().playerID = 1;
             log = Harness.Run("press Purchase Done\npress End Turn\nwait 5");

@@ -34,6 +34,7 @@ namespace UnityEngine
         static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static string pendingScene;
+        internal static string activeScene;
         static bool loading;
         static int suspend;
         static double now;
@@ -52,6 +53,7 @@ namespace UnityEngine
                 if (!r.prefab && !r.dontDestroy) DestroyNow(r);
             coroutines.RemoveAll(c => c.done || c.owner.destroyed);
             Line("[scene] " + name);
+            activeScene = name;
             loading = true;
             try { build(); }
             finally { loading = false; }
@@ -75,6 +77,7 @@ namespace UnityEngine
             now += fixedDeltaTime;
             Time.time = (float)now;
             Time.frameCount++;
+            EventSystem.current.ProcessPointer();
             if (events != null) events();
 
             List<MonoBehaviour> list = new List<MonoBehaviour>();
@@ -199,8 +202,8 @@ namespace UnityEngine
             foreach (Component c in go.components)
             {
                 if (c.destroyed) continue;
-                if (c is UI.Text t) s += " text=\"" + Esc(t.text) + "\"";
-                else if (c is TMPro.TMP_Text tt) s += " text=\"" + Esc(tt.text) + "\"";
+                if (c is UI.Text t) s += " text=\"" + Esc(t.text) + "\" color=" + t.color;
+                else if (c is TMPro.TMP_Text tt) s += " text=\"" + Esc(tt.text) + "\" color=" + tt.color;
                 else if (c is TMPro.TMP_InputField f) s += " input=\"" + Esc(f.text) + "\"";
                 else if (c is UI.Image img && img.enabled)
                     s += " image=" + (img.sprite != null ? img.sprite.name : "none") + " color=" + img.color;
@@ -211,11 +214,8 @@ namespace UnityEngine
                         : " texture=" + (m.mainTexture != null ? m.mainTexture.name : "none") + " color=" + m.color;
                 }
             }
-            if (!(go.tr is RectTransform))
-            {
-                Vector3 p = go.tr.position;
-                s += " at (" + Num(p.x) + ", " + Num(p.y) + ", " + Num(p.z) + ")";
-            }
+            Vector3 p = go.tr.position;
+            s += " at (" + Num(p.x) + ", " + Num(p.y) + ", " + Num(p.z) + ")";
             Line(s);
             foreach (Transform c in go.tr.children.ToArray()) PrintTree(c.go, depth + 1);
         }

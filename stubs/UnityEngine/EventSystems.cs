@@ -38,7 +38,11 @@ namespace UnityEngine.EventSystems
         public GameObject currentSelectedGameObject { get { return selected; } }
         public void SetSelectedGameObject(GameObject selected) { this.selected = selected; }
 
-        public bool IsPointerOverGameObject() { return Hits(Input.mousePosition).Count > 0; }
+        // As in Unity, the answer comes from the frame's pointer processing (a raycast at the start of the
+        // frame, or the driver's events), not from a new raycast after the scripts changed the UI.
+        bool pointerOver;
+        internal void ProcessPointer() { pointerOver = Hits(Input.mousePosition).Count > 0; }
+        public bool IsPointerOverGameObject() { return pointerOver; }
         public bool IsPointerOverGameObject(int pointerId) { return IsPointerOverGameObject(); }
 
         // Active UI objects with an enabled raycast-target Image whose screen rect holds the point, topmost first.
@@ -74,6 +78,7 @@ namespace UnityEngine.EventSystems
             if (System.Array.IndexOf(Events, eventName) < 0) throw new System.ArgumentException("Unknown pointer event '" + eventName + "'");
             if (data == null) data = new PointerEventData(this) { position = Input.mousePosition, pressPosition = Input.mousePosition };
             if (data.pointerCurrentRaycast.gameObject == null) data.pointerCurrentRaycast = new RaycastResult { gameObject = target };
+            pointerOver = true;
             if (eventName == "down")
             {
                 TMPro.TMP_InputField field = null;

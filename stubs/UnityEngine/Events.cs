@@ -32,8 +32,15 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.SceneManagement
 {
+    public struct Scene
+    {
+        public string name;
+    }
+
     public static class SceneManager
     {
+        public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene }; }
+
         // Replaces the scene at the end of the current frame.
         public static void LoadScene(string sceneName) { Engine.QueueLoad(sceneName); }
     }
