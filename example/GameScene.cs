@@ -18,12 +18,12 @@ namespace Example
             cam.gameObject.tag = "MainCamera";
             cam.gameObject.AddComponent<CameraAspectRatio>();
 
-            Canvas canvas = Example.Build.Canvas("Canvas");
-            Transform ui = canvas.transform;
-
-            // MouseIO comes before InputManager, so a click is read in the frame it is made.
+            // MouseIO comes before InputManager and the Canvas's screens, so a click is read in the frame it is made.
             GameObject go = Example.Build.Obj("MouseIO", null);
             MouseIO mio = go.AddComponent<MouseIO>();
+
+            Canvas canvas = Example.Build.Canvas("Canvas");
+            Transform ui = canvas.transform;
             mio.canvas = canvas;
 
             go = Example.Build.Obj("InputManager", null);

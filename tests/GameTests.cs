@@ -160,7 +160,7 @@ namespace Tests
             Harness.Run("press Buy INF\npress Buy INF\npress Purchase Done");
             Region own = Regions(0)[0];
             int inf = own.unit[0].count;
-            string log = Harness.Run("press End Turn\npress Place End Turn\nclick INF");
+            string log = Harness.Run("press End Turn\nwait 0.5\npress Place End Turn\nclick INF");
             Assert.Contains("[show] Canvas/PlaceUnitsScreen", log);
             Assert.Equal(2, PurchaseScreenManager.instance.UnitsRemaining());
             Assert.True(Commands.Find("PlaceUnitsScreen").activeSelf);
