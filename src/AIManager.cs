@@ -191,15 +191,13 @@ public class AIManager : MonoBehaviour {
 						//Warfare
 						UI.ShowScreen(UIManager.instance.BattleScreen);
 
-						// An empty target is an automatic win with a shorter wait; otherwise a
-						// full dice battle is played and waited for.
+						// An empty target is an automatic win; otherwise a full dice battle is
+						// played. Either way the battle is waited for to its end.
 						if (InputManager.instance.regionSelected.UnitPower() > 0 &&
 							InputManager.instance.regionTarget.UnitPower() <= 0) {
-							BattleScreenManager.instance.Battle(true);
-							yield return new WaitForSeconds(1);
+							yield return BattleScreenManager.instance.Battle(true);
 						} else {
-							BattleScreenManager.instance.Battle(false);
-							yield return new WaitForSeconds(4);
+							yield return BattleScreenManager.instance.Battle(false);
 						}
 						UI.HideScreen(UIManager.instance.BattleScreen);
 
@@ -269,7 +267,8 @@ public class AIManager : MonoBehaviour {
 													  totalUnit[j] - 1 : totalUnit[j]);
 								regBorderOwned.unit[j].moved += (maxSafeUnit == j ?
 													  totalUnit[j] - 1 : totalUnit[j]);
-								regSelected.unit[j].count = (maxSafeUnit == j ? 1 : 0);
+								regSelected.unit[j].count -= (maxSafeUnit == j ?
+													  totalUnit[j] - 1 : totalUnit[j]);
 							}
                         }
 						Region.UpdateOwnedRegions(playerID);

@@ -81,8 +81,8 @@ public class BattleScreenManager : MonoBehaviour {
         }
     }
 
-    public void Battle(bool autoWin) {
-        StartCoroutine(CoBattleReview(autoWin));
+    public Coroutine Battle(bool autoWin) {
+        return StartCoroutine(CoBattleReview(autoWin));
     }
 
     /// <summary>

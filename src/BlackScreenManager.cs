@@ -6,7 +6,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Persistent full-screen fade. fadeValue runs from 0 (clear) to 1 (black) and becomes the
-/// overlay's alpha; it and done are static, so all instances share them.
+/// overlay's alpha; it and done are static, so only the first instance is kept and a later one
+/// from a reloaded scene is destroyed.
 /// </summary>
 public class BlackScreenManager : MonoBehaviour
 {
@@ -21,6 +22,7 @@ public class BlackScreenManager : MonoBehaviour
 
     void Awake()
     {
+        if (instance != null && instance != this) { Destroy(gameObject); return; }
         instance = this;
     }
     // Start is called before the first frame update

@@ -352,9 +352,8 @@ public class EditManager : MonoBehaviour
 	instR.name="Region ("+count.ToString()+")";
 
 	instR.transform.SetParent(mapContainer);
-	// Runs before the new region is counted, so the slider top becomes the old count minus one;
-	// with three regions already, it becomes 2 while the new one has index 3.
-	itemListRegions.iSlider.hiValue=count-1;
+	// Runs before the new region is counted, so the old count is the new region's index.
+	itemListRegions.iSlider.hiValue=count;
 	instance.UpdateRegions();
     }
 
@@ -422,7 +421,8 @@ public class EditManager : MonoBehaviour
 
 	// Writes to persistentDataPath, where CoLoad looks first.
 	string path=Application.persistentDataPath + dir + instance.mapID.ToString() + ".txt";
-	if(fio.OpenFileForWrite(path)==true)
+	// A region with hexes and no capital can't be written, so nothing is.
+	if(System.Array.TrueForAll(Region.GetAllRegions(), r => r.transform.childCount<2 || r.GetComponent<Region>().capital!=null) && fio.OpenFileForWrite(path)==true)
 	{
 	GameObject[] regions = Region.GetAllRegions();
 	    stack=new Stack();
@@ -464,7 +464,7 @@ public class EditManager : MonoBehaviour
 
 		//write capital
 		stack=new Stack();
-		// Every written region must have a capital set, or this line throws.
+		// Every written region has a capital, checked before the file was opened.
 		stack.PutString(regions[iRegion].GetComponent<Region>().capital.gameObject.name);
 		fio.Out.WriteLine(stack.GetStack());
 	    }
@@ -519,6 +519,10 @@ public class EditManager : MonoBehaviour
 
 	    if(io.In!=null || io.OpenFileForRead(MapManager.instance.mapFile[(instance.mapID)])==true)
 	    {
+		// A map that names a missing hex or capital, or has fewer regions than its header, is
+		// read as far as it goes; the file is closed and the load goes on.
+		try
+		{
 		// read num regions
 
 		stack=new Stack(io.In.ReadLine());
@@ -570,6 +574,11 @@ public class EditManager : MonoBehaviour
 
 		    // put dice at capital
 		    region.GetComponent<Region>().diceContainer.transform.position=region.GetComponent<Region>().capital.position;
+		}
+		}
+		catch(System.Exception)
+		{
+		    Debug.Log("Map Error");
 		}
 		io.CloseFile();
 

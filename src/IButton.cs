@@ -78,7 +78,7 @@ public class IButton : MonoBehaviour, IMouse
             // showing until the next up or exit.
             if(UI.MouseOverUI(name))
             {
-                if(eventOnDown != null)
+                if(eventOnDown != null && !onDown)
                 {  eventOnDown.Invoke();}
                 if (UI.gui_listener != null) UI.gui_listener.Gui_OnUp(gameObject);
             }

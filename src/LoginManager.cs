@@ -158,7 +158,7 @@ public class LoginManager : MonoBehaviour, Listener
       {
         secTimer -= 1;
         seconds--;
-        if(seconds<=0)
+        if(seconds<0)
         {
           if(minutes>=1)
           {
@@ -221,6 +221,8 @@ public class LoginManager : MonoBehaviour, Listener
           inputRememberMe.checkOn = true;
           u = PlayerPrefs.GetString("$.u");
           p = PlayerPrefs.GetString("$.p");
+          // the password is kept encrypted; one kept in plain text before is dropped
+          try { p = p.Length>0 ? AES256.Decrypt(p, masterCode) : p; } catch(Exception) { p = ""; }
         }
         else 
         { 
@@ -311,10 +313,10 @@ public class LoginManager : MonoBehaviour, Listener
     int remember = inputRememberMe.checkOn ? 1 : 0;
     PlayerPrefs.SetInt("$.r", remember);
     PlayerPrefs.SetString("$.u", remember==1? username : "");
-    PlayerPrefs.SetString("$.p", remember==1? password : "");
+    PlayerPrefs.SetString("$.p", remember==1? AES256.Encrypt(password, masterCode) : "");
 
-    if(username==null || username.Length==0) { return; }
-    if(password==null || password.Length==0) { return; }
+    if(username==null || username.Length==0) { ShowLoadingIcon(false); return; }
+    if(password==null || password.Length==0) { ShowLoadingIcon(false); return; }
 
     ShowLoadingIcon(true);
 
@@ -334,13 +336,13 @@ public class LoginManager : MonoBehaviour, Listener
 
   public void LoginWith(string user, string pass)
   {
-    ShowLoadingIcon(true);
-
     username = user;
     password = pass;
 
     if(username==null || username.Length==0) { return; }
     if(password==null || password.Length==0) { return; }
+
+    ShowLoadingIcon(true);
 
     string cmd = "LOGIN"+";"+username+";"+password+";";
     cmd = AES256.Encrypt(cmd, masterCode);
@@ -415,7 +417,7 @@ public class LoginManager : MonoBehaviour, Listener
     string code = inputReCode.text;
     string pass = inputRePassword.text;
 
-    string cmd = "REREG:"+username+";"+pass+";"+code+";";
+    string cmd = "REREG"+";"+username+";"+pass+";"+code+";";
     cmd = AES256.Encrypt(cmd, masterCode);
     cmd = URLEncoder.Encode(cmd);
 
@@ -430,7 +432,7 @@ public class LoginManager : MonoBehaviour, Listener
   }
 
 	public static void SetListener(LoginListener l) { instance.listener = l; }
-	public static bool LoggedIn() { return username!=null; }
+	public static bool LoggedIn() { return loggedIn; }
 
 	public void OnReturn(string value)
 	{

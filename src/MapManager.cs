@@ -46,8 +46,8 @@ public class MapManager : MonoBehaviour {
                     }
 
                     for (int i = 0; i < 6; i++) {
-                        // Even or odd is taken from y here, but GetHex takes it from x.
-                        if (!BorderExists(region, index, (y % 2 == 0), i)) {
+                        // Even or odd is taken from the hex's column, as in GetHex.
+                        if (!BorderExists(region, index, (index % width % 2 == 0), i)) {
                             hex.transform.Find("Border_" + i).gameObject.SetActive(false);
                         }
                     }
@@ -64,7 +64,11 @@ public class MapManager : MonoBehaviour {
     /// </summary>
     public bool BorderExists(Region region, int index, bool even, int dir) {
         // Neighbour index = index + dx + dy*width; with width 10, index 25 and offset (1,-1) it
-        // gives 16. Nothing stops a hex on a row edge from reaching the next row.
+        // gives 16. A step off the row's edge has no neighbour.
+        int dx = (even) ? (int)hexDir[0, dir].x : (int)hexDir[1, dir].x;
+        if (index % width + dx < 0 || index % width + dx >= width) {
+            return true;
+        }
         int nIndex = (index + ((even) ? (int)hexDir[0, dir].x : (int)hexDir[1, dir].x) + ((even) ? (int)hexDir[0, dir].y : (int)hexDir[1, dir].y) * width);
         GameObject nHex = GameObject.Find("HexBase (" + nIndex + ")");
         if (nHex != null) {
@@ -107,11 +111,15 @@ public class MapManager : MonoBehaviour {
         return new Vector2(index % width, index / width);
     }
     /// <summary>
-    /// Finds the neighbour of (x,y) in direction dir (0 to 5); it returns null when no hex has that
-    /// index.
+    /// Finds the neighbour of (x,y) in direction dir (0 to 5); it returns null off the map's sides
+    /// or when no hex has that index.
     /// </summary>
     public GameObject GetHex(int x, int y, int dir) {
         bool even = (x % 2 == 0);
+        int dx = (even) ? (int)hexDir[0, dir].x : (int)hexDir[1, dir].x;
+        if (x + dx < 0 || x + dx >= width) {
+            return null;
+        }
         int hexIndex = (y) * width + x + ((even) ? (int)hexDir[0, dir].x : (int)hexDir[1, dir].x) + ((even) ? (int)hexDir[0, dir].y : (int)hexDir[1, dir].y) * width;
         return GameObject.Find("HexBase (" + hexIndex + ")");
     }

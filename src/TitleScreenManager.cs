@@ -14,7 +14,7 @@ public class TitleScreenManager : MonoBehaviour, GamePadBindListener, GamePadLis
   public ISliderH sliderPlayers;
 
   public string testScene;
-  int playerCount;
+  int playerCount = 2;
 
   public Image imageBackground;
   bool init;

@@ -46,6 +46,12 @@ namespace Tests
             Assert.Equal("Hexes", Obj("HexBase (13)").parent.name);
             Harness.Run("press Ocean\nclick HexBase (100)\n");
             Assert.Equal("Ocean", Obj("HexBase (100)").parent.name);
+            // on the left edge the template takes no hex from the right end of another row
+            Assert.Contains("Region (0) Board [ 12] ", Harness.Run("press Region Template 0\nclick HexBase (96)\n"));
+            Assert.Equal("Hexes", Obj("HexBase (95)").parent.name);
+            // nor is a region there a neighbour
+            Harness.Run("press Add Region\npress Region (1) Board\npress Add Hex\nclick HexBase (95)\n");
+            Assert.DoesNotContain("Region (1)", Obj("/Map/Region (0)").GetComponent<Region>().regionBorders);
 
             Transform cam = Obj("Main Camera");
             Harness.Run("hold A\nwait 1\nrelease A\nhold W\nwait 1\nrelease W\n");
@@ -69,10 +75,18 @@ namespace Tests
             Harness.Run("press Add Region\nslide File Slider 3\npress Save\n");
             string map = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", "Maps", "8.txt"));
             Assert.Equal(map, File.ReadAllText(Path.Combine(Application.persistentDataPath, "3.txt")));
+            // a region with hexes and no capital: nothing is written
+            o = Harness.Run("press Region (16) Board\npress Add Hex\nclick HexBase (100)\npress Save\n");
+            Assert.Contains("[log] Save Error", o);
+            Assert.Equal(map, File.ReadAllText(Path.Combine(Application.persistentDataPath, "3.txt")));
 
             // the saved map 3 is read back, not the shipped 9-region map
             Harness.Run("press Load\nwait 0.5\n");
             Assert.Equal(16, Obj("/Map").childCount);
+            // a map with fewer regions than its header is read as far as it goes, and the load ends
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "4.txt"), "00000001\n");
+            Assert.Contains("[log] Map Error", Harness.Run("slide File Slider 4\npress Load\nwait 0.5\n"));
+            Assert.False(EditManager.instance.loading);
             PlayerPrefs.SetInt(GameManager.Prefs.MapID, 3);
             Harness.Run("scene Game\nwait 2.5\n");
             Assert.Equal(16, Region.GetAllRegions().Length);

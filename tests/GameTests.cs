@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -42,6 +43,21 @@ namespace Tests
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// Owners and infantry by region index.
+        /// </summary>
+        static void Deal(int[] owner, int[] inf)
+        {
+            GameObject[] all = Region.GetAllRegions();
+            for (int i = 0; i < all.Length; i++)
+            {
+                Region r = all[i].GetComponent<Region>();
+                r.playerID = owner[i];
+                r.unit[0].count = inf[i];
+                r.unit[1].count = r.unit[2].count = 0;
+            }
         }
 
         static string Click(Region r)
@@ -197,6 +213,35 @@ namespace Tests
         }
 
         [Fact]
+        public void G6_TheComputerWaitsForEachBattleToEnd()
+        {
+            StartGame();
+            Harness.Run("press Purchase Done");
+            BattleScreenManager.instance.phaseTime = 3;
+            // the computer's two corners of the 3 x 3 map each face weaker defended regions
+            Deal(new[] { 1, 0, 0, 0, 0, 0, 0, 0, 1 }, new[] { 3, 2, 2, 2, 2, 2, 2, 2, 3 });
+            string log = Harness.Run("press End Turn\nwait 45");
+            string[] phases = { "Battle", "Attacker Rolls", "Defender Rolls", "Losses" };
+            MatchCollection shown = Regex.Matches(log, "Battle Message = \"([^\"]+)\"");
+            Assert.Equal(8, shown.Count);
+            for (int i = 0; i < 8; i++) Assert.Equal(phases[i % 4], shown[i].Groups[1].Value);
+            Assert.Equal(0, GameManager.instance.playerTurn);
+        }
+
+        [Fact]
+        public void G6_UnitsGatheredIntoARegionStayWhenItSendsItsOwnOn()
+        {
+            StartGame();
+            Harness.Run("press Purchase Done");
+            // Region (0) sends two to (1), which sends on toward the strong Region (5)
+            Deal(new[] { 1, 1, 1, 1, 1, 0, 0, 0, 0 }, new[] { 3, 1, 1, 1, 1, 9, 1, 1, 1 });
+            UnitManager.instance.unitPrice[0] = 100; // and buys nothing
+            Harness.Run("press End Turn\nwait 10");
+            Assert.Equal(0, GameManager.instance.playerTurn);
+            Assert.Equal(3, Named("Region (1)").unit[0].count);
+        }
+
+        [Fact]
         public void G7_WinnerAndLoserScreens()
         {
             StartGame();
@@ -205,8 +250,10 @@ namespace Tests
             string log = Harness.Run("press End Turn");
             Assert.Contains("[show] Canvas/WinnerScreen", log);
             Assert.Contains("[audio] Fireworks", log);
-            // a new deal on the same map, not the finished board
+            // a new deal on the same map, not the finished board, faded in by the kept fade screen
+            BlackScreenManager fade = BlackScreenManager.instance;
             log = Harness.Run("press WinnerScreen Play Again\nwait 2.5");
+            Assert.Same(fade, BlackScreenManager.instance);
             Assert.Contains("[scene] Game", log);
             Assert.Equal(9, Region.GetAllRegions().Length);
             Assert.True(Region.Controlled(0) >= 4 && Region.Controlled(1) >= 4);

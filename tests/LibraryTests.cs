@@ -24,6 +24,14 @@ namespace Tests
 
         class Runner : MonoBehaviour { }
 
+        class PadEvents : GamePadListener
+        {
+            public string log = "";
+            public void OnButtonDown(int gid, int buttonID) { log += "down " + buttonID + ";"; }
+            public void OnButtonHold(int gid, int buttonID, float time) { }
+            public void OnButtonUp(int gid, int buttonID) { log += "up " + buttonID + ";"; }
+        }
+
         [Fact]
         public void K1_KeyValueFileLoadsFlatAndByBranch()
         {
@@ -94,6 +102,7 @@ namespace Tests
             string list = PubPriv.EncryptList("alpha,beta,gamma,delta", 8, '|');
             Assert.Equal(3, list.Split('|', StringSplitOptions.RemoveEmptyEntries).Length);
             Assert.Equal("alpha,beta,gamma,delta", PubPriv.DecryptList(list, '|', true));
+            Assert.Equal("Zoë's café", PubPriv.Decrypt(PubPriv.Encrypt("Zoë's café"), true));
 
             Assert.Equal("hexmap", StringSpace.decrypt(StringSpace.encrypt("hexmap", "KEY"), "KEY"));
             Assert.Null(StringSpace.decrypt(StringSpace.encrypt("hexmap", "KEY"), "XYZ"));
@@ -229,6 +238,35 @@ namespace Tests
             Engine.Frame();
             Assert.True(GamePadManager.GetButtonUp(0, 0));
             Assert.False(GamePadManager.GetButtonUp(0, 0));
+
+            // released once: idle buttons and D-pad report nothing, each trigger press once
+            PadEvents events = new PadEvents();
+            GamePadManager.SetListener(events);
+            Engine.Frame();
+            Engine.Frame();
+            Assert.Equal("", events.log);
+            Input.SetButton("joystick 1 button 8", true);
+            Engine.Frame();
+            Assert.True(GamePadManager.GetButtonDown(0, ButtonEnum.LTRIGGER));
+            Assert.False(GamePadManager.GetButtonDown(0, ButtonEnum.LTRIGGER));
+            Input.SetButton("joystick 1 button 8", false);
+            Engine.Frame();
+            Assert.True(GamePadManager.GetButtonUp(0, 8));
+            Engine.Frame();
+            Assert.False(GamePadManager.GetButtonUp(0, 8));
+            Assert.Equal("down 8;up 8;", events.log);
+
+            // ODIN, whose mapping keeps the trigger at 18, past the polled buttons; up on its
+            // D-pad reads negative
+            Harness.Fresh();
+            GamePadManager.Button.LTRIGGER = 18;
+            GamePadManager odin = new GameObject("Odin").AddComponent<GamePadManager>();
+            odin.platform = GamePadManager.Platform.ODIN;
+            Input.SetAxis("joystick 1 axis 5", -1);
+            Engine.Frame();
+            Assert.True(GamePadManager.GetButton(0, ButtonEnum.DPAD_UP));
+            Assert.False(GamePadManager.GetButton(0, ButtonEnum.LTRIGGER));
+            Assert.DoesNotContain("[error]", Harness.output.ToString());
         }
     }
 }

@@ -21,6 +21,7 @@ namespace Tests
             server = new PublisherServer.Server("MASTER_CODE_PLACEHOLDER", "STORE_CODE_PLACEHOLDER", TextWriter.Synchronized(mail));
             int port = Ports.Free();
             server.Start(port);
+            LoginManager.loggedIn = false;
             LoginScene.server = "http://127.0.0.1:" + port + "/";
             Harness.Start("Login");
         }
@@ -68,12 +69,14 @@ namespace Tests
             Assert.Contains("[listener] login fail", o);
             Assert.Contains("[text] Canvas/RemainingScreen/Tries Remaining = \"2\"", o);
             Assert.Contains("[show] Canvas/RemainingScreen", o);
+            Assert.False(LoginManager.LoggedIn());
 
             Run("press Retry");
             o = Login("alice", "pw");
             Assert.Contains("[listener] login success alice", o);
             Assert.Contains("[hide] Canvas/LoginScreen", o);
             Assert.Equal("alice", Pref("$.u"));
+            Assert.True(LoginManager.LoggedIn());
 
             Run("scene Login");
             Login("alice", "bad");
@@ -139,7 +142,7 @@ namespace Tests
             string o = Run("key Return", W);
             Assert.Contains("[listener] login success carol", o);
             Assert.Equal("carol", Pref("$.u"));
-            Assert.Equal("pw", Pref("$.p"));
+            Assert.NotEqual("pw", Pref("$.p"));
 
             o = Run("scene Login");
             Assert.Contains("[text] Canvas/LoginScreen/User = \"carol\"", o);

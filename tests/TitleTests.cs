@@ -28,6 +28,7 @@ namespace Tests
                 string o = Harness.Run("wait 0.1\npress Start " + size + "\n");
                 Assert.Contains("[log] start\n[audio] Select\n[scene] Game\n", o);
                 Assert.InRange(PlayerPrefs.GetInt("MapID"), lo, hi);
+                Assert.Equal(2, PlayerPrefs.GetInt("PlayerCount"));
             }
         }
 

@@ -90,9 +90,9 @@ namespace PublisherServer {
 			}
 		}
 
-		// Login commands: NAME;field;field; (ResetSubmit_OnClick sends "REREG:" before the user).
+		// Login commands: NAME;field;field;
 		string Login(string cmd) {
-			int sep = cmd.IndexOfAny(new[] { ';', ':' });
+			int sep = cmd.IndexOf(';');
 			if (sep < 0) return null;
 			string name = cmd.Substring(0, sep);
 			string[] f = cmd.Substring(sep + 1).Split(';');

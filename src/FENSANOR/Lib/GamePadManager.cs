@@ -251,33 +251,33 @@ namespace FENSANOR.Lib {
 						gamepad[id].statButton[i].up = false;
 						gamepad[id].statButton[i].down  = true;
 						gamepad[id].statButton[i].time = 0;
-						if (listener != null) {
+						if (listener != null && i != Button.LTRIGGER && i != Button.RTRIGGER) {
 							listener.OnButtonDown(id, i);
 						}
 					} else {
 						gamepad[id].statButton[i].holding = true;
 						gamepad[id].statButton[i].time += Time.deltaTime;
-						if (listener != null) {
+						if (listener != null && i != Button.LTRIGGER && i != Button.RTRIGGER) {
 							listener.OnButtonHold(id, i, gamepad[id].statButton[i].time);
 						}
 					}
 				} else {
-					// up stays true until GetButtonUp clears it, so OnButtonUp fires once per
-					// release.
-					if (!gamepad[id].statButton[i].up) {
+					// Only a button that was down is released, so OnButtonUp fires once per
+					// release and GetButtonUp's clearing of up does not release it again.
+					if (gamepad[id].statButton[i].down) {
 						gamepad[id].statButton[i].down = false;
 						gamepad[id].statButton[i].initDown = false;
 						gamepad[id].statButton[i].holding = false;
 						gamepad[id].statButton[i].up  = true;
-						if (listener != null) {
+						if (listener != null && i != Button.LTRIGGER && i != Button.RTRIGGER) {
 							listener.OnButtonUp(id, i);
 						}
 					}
 				}
 			}
 
-			// Passing true makes the trigger helpers fire listener events; queries pass false to
-			// avoid duplicates.
+			// Passing true updates the trigger state and fires listener events; queries pass false
+			// and only latch the press.
 			GetLTriggerDown(id, true);
 			GetRTriggerDown(id, true);
 			
@@ -289,11 +289,11 @@ namespace FENSANOR.Lib {
 				bool onDown = false;
 				switch (i) {
 					case 0: {
-						       onDown = (Input.GetAxis(prefixInput + (id + 1).ToString() + prefixAxis + Axis.DPADY.ToString()) > 0);
+						       onDown = (GetAxis(id, Axis.DPADY) > 0);
 					       }
 					       break;
 					case 1: {
-						       onDown = (Input.GetAxis(prefixInput + (id + 1).ToString() + prefixAxis + Axis.DPADY.ToString()) < 0);
+						       onDown = (GetAxis(id, Axis.DPADY) < 0);
 					       }
 					       break;
 					case 2: {
@@ -322,7 +322,7 @@ namespace FENSANOR.Lib {
 							listener.OnButtonHold(id, dpad_base_id + i, gamepad[id].dpad[i].time);
 						}
 					}
-				} else {
+				} else if (gamepad[id].dpad[i].down) {
 					gamepad[id].dpad[i].down = false;
 					gamepad[id].dpad[i].initDown = false;
 					gamepad[id].dpad[i].holding = false;
@@ -391,7 +391,8 @@ namespace FENSANOR.Lib {
 		}
 
 		/// <summary>
-		/// True while pressed; triggers read the raw button slot at Button.LTRIGGER/RTRIGGER.
+		/// True while pressed; triggers read the raw button slot at Button.LTRIGGER/RTRIGGER, and are
+		/// never pressed where that index has no slot.
 		/// </summary>
 		public static bool GetButton(int gid, ButtonEnum id) {
 			if (Valid(gid) == false) {
@@ -413,8 +414,8 @@ namespace FENSANOR.Lib {
 			if (id == ButtonEnum.RSTICK_LEFT) return GetAxis(gid, Axis.RSTICKX) < -instance.hThresh;
 			if (id == ButtonEnum.RSTICK_RIGHT) return GetAxis(gid, Axis.RSTICKX) > instance.hThresh;
 
-			if (id == ButtonEnum.LTRIGGER) return instance.gamepad[gid].statButton[Button.LTRIGGER].down;
-			if (id == ButtonEnum.RTRIGGER) return instance.gamepad[gid].statButton[Button.RTRIGGER].down;
+			if (id == ButtonEnum.LTRIGGER) return Button.LTRIGGER < instance.buttonCount && instance.gamepad[gid].statButton[Button.LTRIGGER].down;
+			if (id == ButtonEnum.RTRIGGER) return Button.RTRIGGER < instance.buttonCount && instance.gamepad[gid].statButton[Button.RTRIGGER].down;
 
 			int bid = EnumToButton(id);
 			if (bid == -1) {
@@ -452,14 +453,14 @@ namespace FENSANOR.Lib {
 		}
 
 		/// <summary>
-		/// Wraps the trigger button as its own press/hold/release state; also latches initDown so
-		/// the result is true once per press.
+		/// Wraps the trigger button as its own press/hold/release state, kept by Update; a query
+		/// latches initDown so the result is true once per press.
 		/// </summary>
 		static bool GetLTriggerDown(int gid, bool callOnButton) {
 			if (Valid(gid) == false) {
 				return false;
 			}
-			if (GetButton(gid, ButtonEnum.LTRIGGER)) {
+			if (callOnButton && GetButton(gid, ButtonEnum.LTRIGGER)) {
 				if (!instance.gamepad[gid].statLTrigger.down) {
 					instance.gamepad[gid].statLTrigger.up = false;
 					instance.gamepad[gid].statLTrigger.down = true;
@@ -475,7 +476,7 @@ namespace FENSANOR.Lib {
 					}
 				}
 			} else {
-				if (!instance.gamepad[gid].statLTrigger.up) {
+				if (callOnButton && !instance.gamepad[gid].statLTrigger.up) {
 					instance.gamepad[gid].statLTrigger.down = false;
 					instance.gamepad[gid].statLTrigger.initDown = false;
 					instance.gamepad[gid].statLTrigger.holding = false;
@@ -485,7 +486,7 @@ namespace FENSANOR.Lib {
 					}
 				}
 			}
-			if (instance.gamepad[gid].statLTrigger.down && !instance.gamepad[gid].statLTrigger.initDown) {
+			if (!callOnButton && instance.gamepad[gid].statLTrigger.down && !instance.gamepad[gid].statLTrigger.initDown) {
 				instance.gamepad[gid].statLTrigger.initDown = true;
 				return true;
 			}
@@ -496,7 +497,7 @@ namespace FENSANOR.Lib {
 			if (Valid(gid) == false) {
 				return false;
 			}
-			if (GetButton(gid, ButtonEnum.RTRIGGER)) {
+			if (callOnButton && GetButton(gid, ButtonEnum.RTRIGGER)) {
 				if (!instance.gamepad[gid].statRTrigger.down) {
 					instance.gamepad[gid].statRTrigger.up = false;
 					instance.gamepad[gid].statRTrigger.down = true;
@@ -512,7 +513,7 @@ namespace FENSANOR.Lib {
 					}
 				}
 			} else {
-				if (!instance.gamepad[gid].statRTrigger.up) {
+				if (callOnButton && !instance.gamepad[gid].statRTrigger.up) {
 					instance.gamepad[gid].statRTrigger.down = false;
 					instance.gamepad[gid].statRTrigger.initDown = false;
 					instance.gamepad[gid].statRTrigger.holding = false;
@@ -522,7 +523,7 @@ namespace FENSANOR.Lib {
 					}
 				}
 			}
-			if (instance.gamepad[gid].statRTrigger.down && !instance.gamepad[gid].statRTrigger.initDown) {
+			if (!callOnButton && instance.gamepad[gid].statRTrigger.down && !instance.gamepad[gid].statRTrigger.initDown) {
 				instance.gamepad[gid].statRTrigger.initDown = true;
 				return true;
 			}

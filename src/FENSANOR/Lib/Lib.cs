@@ -188,7 +188,7 @@ public class PubPriv {
 	public static string Encrypt(string data) {
 		RSACryptoServiceProvider csp = new RSACryptoServiceProvider();
 		csp.FromXmlString(_pub); // load key
-		byte[] d1 = Encoding.ASCII.GetBytes(data);
+		byte[] d1 = Encoding.UTF8.GetBytes(data);
 		string result = Convert.ToBase64String(csp.Encrypt(d1, false));
 		return result;
 	}

@@ -26,9 +26,9 @@ namespace FENSANOR.Net
 			WebRequest request = WebRequest.Create(url);
 			request.Method = "GET";
 
-			WebResponse response = request.GetResponse();
+			using WebResponse response = request.GetResponse();
 			Stream stream = response.GetResponseStream();
-			StreamReader reader = new StreamReader(stream);
+			using StreamReader reader = new StreamReader(stream);
 			string responseStr = reader.ReadToEnd();
 
 			return responseStr;
@@ -41,8 +41,8 @@ namespace FENSANOR.Net
 			new Thread(() =>
 			{
 				string result = Get(url, value);
-				ready = true;
 				Http.response = result;
+				ready = true;
 			}).Start();
 		}
 
@@ -90,10 +90,11 @@ namespace FENSANOR.Net
 
 			Stream postStream = request.GetRequestStream();
 			postStream.Write(byteData, 0, byteData.Length);
+			postStream.Close();
 
-			WebResponse response = request.GetResponse();
+			using WebResponse response = request.GetResponse();
 			Stream stream = response.GetResponseStream();
-			StreamReader reader = new StreamReader(stream);
+			using StreamReader reader = new StreamReader(stream);
 			string responseStr = reader.ReadToEnd();
 
 			l.OnReturn(responseStr);
