@@ -69,7 +69,7 @@ public class MapManager : MonoBehaviour {
         if (index % width + dx < 0 || index % width + dx >= width) {
             return true;
         }
-        int nIndex = (index + ((even) ? (int)hexDir[0, dir].x : (int)hexDir[1, dir].x) + ((even) ? (int)hexDir[0, dir].y : (int)hexDir[1, dir].y) * width);
+        int nIndex = (index + dx + ((even) ? (int)hexDir[0, dir].y : (int)hexDir[1, dir].y) * width);
         GameObject nHex = GameObject.Find("HexBase (" + nIndex + ")");
         if (nHex != null) {
             Region nRegion = nHex.transform.parent.gameObject.GetComponent<Region>();
@@ -120,7 +120,7 @@ public class MapManager : MonoBehaviour {
         if (x + dx < 0 || x + dx >= width) {
             return null;
         }
-        int hexIndex = (y) * width + x + ((even) ? (int)hexDir[0, dir].x : (int)hexDir[1, dir].x) + ((even) ? (int)hexDir[0, dir].y : (int)hexDir[1, dir].y) * width;
+        int hexIndex = (y) * width + x + dx + ((even) ? (int)hexDir[0, dir].y : (int)hexDir[1, dir].y) * width;
         return GameObject.Find("HexBase (" + hexIndex + ")");
     }
 }
