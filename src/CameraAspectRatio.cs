@@ -36,7 +36,7 @@ public class CameraAspectRatio : MonoBehaviour {
 
 		// Ratio of screen aspect to target aspect; 1920x1080 against 16:9 gives 1, so the full
 		// screen is used.
-		float fAspectCamera = (float)Screen.width / (float)Screen.height / fAspect;
+		float fAspectCamera = (float)Screen.width / Screen.height / fAspect;
 
 		Camera cm = GetComponent<Camera>();
 		

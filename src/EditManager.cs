@@ -295,7 +295,7 @@ public class EditManager : MonoBehaviour
 	// make new cards
 	for(int i=0; i<go.Length; i++)
 	{
-		GameObject card = Instantiate(instance.pfCard) as GameObject;
+		GameObject card = Instantiate(instance.pfCard);
 		if(instance.regionID==i)
 		{
 		    go[i].GetComponent<Region>().SetTexture(instance.texOn);

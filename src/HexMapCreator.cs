@@ -37,7 +37,7 @@ public class HexMapCreator : MonoBehaviour {
 			{
 
 				//instantiating the hex and assigning it to our hexContainer variable
-				var hex = Instantiate(goHex) as GameObject;
+				var hex = Instantiate(goHex);
 
 				// Names run from zero upward, row by row, so a 10 by 10 map ends at HexBase (99).
 				hex.name = "HexBase (" + name++ + ")";

@@ -123,7 +123,7 @@ public class KeyValue
         try
         {
             if (isString) return float.Parse(value_string != null ? value_string : "0");
-            if (isInt) return (float)value_int;
+            if (isInt) return value_int;
             if (isBool) return (value_bool) ? 1.0f : 0.0f;
             if (isFloat) return value_float;
         }catch(System.NullReferenceException e)

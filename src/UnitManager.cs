@@ -15,10 +15,10 @@ public class UnitManager : MonoBehaviour
     null
   };
 
-  public GameObject[] goUnit = new GameObject[(int)typeCount+1];
-  public int[] attackValue = new int[(int)typeCount+1];
-  public int[] unitPrice = new int[(int)typeCount+1];
-  public int[] defendValue = new int[(int)typeCount+1];
+  public GameObject[] goUnit = new GameObject[typeCount+1];
+  public int[] attackValue = new int[typeCount+1];
+  public int[] unitPrice = new int[typeCount+1];
+  public int[] defendValue = new int[typeCount+1];
 
   void Awake() { instance = this; }
 }
