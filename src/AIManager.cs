@@ -252,11 +252,11 @@ public class AIManager : MonoBehaviour {
 
 					if (regBorderOwned != null) {
 						int maxSafeUnit = -1;
-						int[] totalUnit = new int[3] { 0, 0, 0 };
+						int[] totalUnit = new int[UnitManager.typeCount];
 						
 						//Boost by migrate
 						if (regSelected.UnitTotalValue() > 1) {
-							for (int j = 0; j < 3; j++) {
+							for (int j = 0; j < UnitManager.typeCount; j++) {
 								totalUnit[j] = regSelected.Moveable(j);
 
 								if (maxSafeUnit == -1 && totalUnit[j] > 0) { maxSafeUnit = j; }

@@ -349,7 +349,7 @@ public class BattleScreenManager : MonoBehaviour {
 
         int unitCount = region.UnitPower();
         bool found = false;
-        for (int i = 0; i < 3; i++) { 
+        for (int i = 0; i < typeCount; i++) { 
             for (int j = 0; j < region.unit[i].count - region.unit[i].moved; j++) {
                 if (Dice.Roll(1, 6) >= UnitManager.instance.defendValue[i]) {
                     result = i;
@@ -361,7 +361,7 @@ public class BattleScreenManager : MonoBehaviour {
         }
 
         if (result == -1) {
-            for (int i = 0; i < 3; i++) {
+            for (int i = 0; i < typeCount; i++) {
                 if (region.unit[i].count - region.unit[i].moved > 0) {
                     result = i;
                     break;

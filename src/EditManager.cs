@@ -57,7 +57,7 @@ public class EditManager : MonoBehaviour
     /// <summary>
     /// Holds one of the EditValue constants; a value outside them makes clicks do nothing.
     /// </summary>
-    public int editValue=0;
+    public int editValue=EditValue.AddHex;
 
     public ISliderH iSliderFile;
     public Text textFile;

@@ -44,7 +44,7 @@ public class MoveUnitManager : MonoBehaviour {
     }
     public void UpdateUnits() {
 
-        for (int i = 0; i < 3; i++) {
+        for (int i = 0; i < UnitManager.typeCount; i++) {
             if (UnitManager.unitName[i] != null) {
                 // The "from" count is movable units minus the pool, not the total units in the
                 // region.
@@ -81,7 +81,7 @@ public class MoveUnitManager : MonoBehaviour {
         Region regionTo = InputManager.instance.regionTarget;
         // Only three unit types are moved, but every pool slot handled here is cleared so the next
         // move starts from zero.
-        for (int i = 0; i < 3; i++) {
+        for (int i = 0; i < UnitManager.typeCount; i++) {
             if (UnitManager.unitName[i] != null) {
                 regionFrom.unit[i].count -= unitPool[i];
                 regionTo.unit[i].count += unitPool[i];

@@ -86,7 +86,7 @@ public class PlaceUnitsScreenManager : MonoBehaviour {
                 int hexMask = 1 << LayerMask.NameToLayer("UI");
                 if (Physics.Raycast(PlaceUnitsCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), out RaycastHit hit, Mathf.Infinity, hexMask)) {
                     string goName = hit.collider.gameObject.name;
-                    for (int i = 0, count = 3; i < count; i++) {
+                    for (int i = 0; i < UnitManager.typeCount; i++) {
                         if (goName.Equals(UnitManager.unitName[i])) {
                             if (PurchaseScreenManager.instance.unitsPurchased[GameManager.instance.playerTurn, i] > 0) {
                                 unitIndex = i;
