@@ -154,13 +154,13 @@ public class BattleScreenManager : MonoBehaviour {
             // not roll back.
             for(int i = 0; i < attackerSuccess; i++)
             {
-                int num = RandomUnitFromAll(defender);
-                if (num != -1) {
+                int type = RandomUnitFromAll(defender);
+                if (type != -1) {
                     if (Dice.Roll(1, 6) == lastChanceOn) {
-                        defenderLosses[num]++;
+                        defenderLosses[type]++;
                     } else {
-                        defenderDead[num]++;
-                        defender.unit[num].count--;
+                        defenderDead[type]++;
+                        defender.unit[type].count--;
                     }
                 }
             }
@@ -182,9 +182,9 @@ public class BattleScreenManager : MonoBehaviour {
             {
                 // Attacker losses are taken only from unmoved units; hits with none left are
                 // dropped.
-                int num = RandomUnitFromAble(attacker);
-                if (num != -1) { 
-                    attackerLosses[num]++;
+                int type = RandomUnitFromAble(attacker);
+                if (type != -1) { 
+                    attackerLosses[type]++;
                 } else {
                     Debug.Log("attacker loses type -1");
                 }
@@ -249,9 +249,9 @@ public class BattleScreenManager : MonoBehaviour {
             if (attacker.Moved() > 0) {
                 for (int i = 0; i < typeCount; i++)
                 {
-                    int num = attacker.unit[i].count - attacker.unit[i].moved;
-                    defender.unit[i].count = num;
-                    defender.unit[i].moved = num;
+                    int unmoved = attacker.unit[i].count - attacker.unit[i].moved;
+                    defender.unit[i].count = unmoved;
+                    defender.unit[i].moved = unmoved;
                     attacker.unit[i].count = attacker.unit[i].moved;
                 }
             } else {
@@ -260,18 +260,18 @@ public class BattleScreenManager : MonoBehaviour {
                 bool done = false;
                 for (int i = 0; i < typeCount; i++)
                 {
-                    int num = attacker.unit[i].count - attacker.unit[i].moved;
-                    if (num > 0) {
+                    int unmoved = attacker.unit[i].count - attacker.unit[i].moved;
+                    if (unmoved > 0) {
                                                             
                                 if (!done) {
-                                        defender.unit[i].count = num - 1;
-                                        defender.unit[i].moved = num - 1;
+                                        defender.unit[i].count = unmoved - 1;
+                                        defender.unit[i].moved = unmoved - 1;
                                         attacker.unit[i].count = 1;
                                         attacker.unit[i].moved = 1;
                                         done = true;
                                 } else {
-                                        defender.unit[i].count = num;
-                                        defender.unit[i].moved = num;
+                                        defender.unit[i].count = unmoved;
+                                        defender.unit[i].moved = unmoved;
                                         attacker.unit[i].count = attacker.unit[i].moved;
                                 }
                     }

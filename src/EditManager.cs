@@ -643,11 +643,11 @@ public class EditManager : MonoBehaviour
 	    }
 	}
 	// remove all regions
-	GameObject[] go1=Region.GetAllRegions();
-	for(int i=0; i<go1.Length; i++)
+	GameObject[] regions=Region.GetAllRegions();
+	for(int i=0; i<regions.Length; i++)
 	{
-	    Destroy(go1[i]);
-	    go1[i]=null;
+	    Destroy(regions[i]);
+	    regions[i]=null;
 	}
 	instance.UpdateRegions();
     }

@@ -267,7 +267,7 @@ public class GameManager : MonoBehaviour
     {
 	GameObject[] goRegions= Region.GetAllRegions();
 	// Counts regions per player; eight slots cap playerCount at eight.
-	int[] av=new int[8];
+	int[] owned=new int[8];
 
 	// Integer division; 10 regions and 3 players give a share of 3, leaving one region for the
 	// extra pass below.
@@ -288,9 +288,9 @@ public class GameManager : MonoBehaviour
 
 	    if(playerID<instance.playerCount)
 	    {
-	    if(av[playerID]<evenShare)
+	    if(owned[playerID]<evenShare)
 	    {
-		av[playerID]++;
+		owned[playerID]++;
 		region.playerID=playerID;
 	    region.SetTexture(playerID);
 	    valid=true;

@@ -30,7 +30,7 @@ public class HexMapCreator : MonoBehaviour {
 		//The main loops which create our grid
 		Vector3 basepos = new Vector3(-(mapSizeX * shift_x / 2), 0, 0);
 		// Running counter so each cell gets a distinct name in creation order.
-		int name = 0;
+		int index = 0;
 		for (int y = 0; y < mapSizeY; y++)
 		{
 			for (int x = 0; x < mapSizeX; x++)
@@ -40,7 +40,7 @@ public class HexMapCreator : MonoBehaviour {
 				var hex = Instantiate(goHex);
 
 				// Names run from zero upward, row by row, so a 10 by 10 map ends at HexBase (99).
-				hex.name = "HexBase (" + name++ + ")";
+				hex.name = "HexBase (" + index++ + ")";
                 //Finding x and z position using x, y and predefined shift values
                 hex.tag = "Hex";
                 // Odd columns sit shift_y lower on z so the hexes interlock; with shift_y 1,

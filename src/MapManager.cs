@@ -97,17 +97,17 @@ public class MapManager : MonoBehaviour {
     /// (23)" gives (3,2).
     /// </summary>
     public Vector2 GetHexPos(string hexName) {
-        string str = "";
-        bool cnt = false;
+        string digits = "";
+        bool inParens = false;
         for (int i = 0; i < hexName.Length; i++) {
             if (hexName[i] == ')') break;
-            if (cnt) str += hexName[i];
+            if (inParens) digits += hexName[i];
             if (hexName[i] == '(') {
-                cnt = true;
+                inParens = true;
             }
         }
         // int.Parse throws if there are no digits between the parentheses.
-        int index = int.Parse(str);
+        int index = int.Parse(digits);
         return new Vector2(index % width, index / width);
     }
     /// <summary>

@@ -83,8 +83,8 @@ public class PlaceUnitsScreenManager : MonoBehaviour {
         else {
             if (Input.GetMouseButtonDown(0)) {
                 // Casts against the UI layer so the 3D unit icons can be picked by collider name.
-                int hexMask = 1 << LayerMask.NameToLayer("UI");
-                if (Physics.Raycast(PlaceUnitsCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), out RaycastHit hit, Mathf.Infinity, hexMask)) {
+                int uiMask = 1 << LayerMask.NameToLayer("UI");
+                if (Physics.Raycast(PlaceUnitsCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), out RaycastHit hit, Mathf.Infinity, uiMask)) {
                     string goName = hit.collider.gameObject.name;
                     for (int i = 0; i < UnitManager.typeCount; i++) {
                         if (goName.Equals(UnitManager.unitName[i])) {
