@@ -310,7 +310,6 @@ public class BattleScreenManager : MonoBehaviour {
     int RandomUnitFromAll(Region region) {
         int result = -1;
 
-        int unitCount = region.UnitPower();
         bool found = false;
         for (int i = 0; i < typeCount; i++)
         {
@@ -347,7 +346,6 @@ public class BattleScreenManager : MonoBehaviour {
     {
         int result = -1;
 
-        int unitCount = region.UnitPower();
         bool found = false;
         for (int i = 0; i < typeCount; i++) { 
             for (int j = 0; j < region.unit[i].count - region.unit[i].moved; j++) {

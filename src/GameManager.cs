@@ -542,8 +542,6 @@ return;
 	List<GameObject> list=Region.GetOwnedRegions(playerID);
 	for(int i=0; i<list.Count; i++)
 	{
-	Region region=list[i].GetComponent<Region>();
-
 	if(playerID==-1)
 	    Debug.Log("playerID -1");
 

@@ -38,8 +38,7 @@ public class IConsole : MonoBehaviour
             // shift keeps the extra old ones.
             for (int i = 0; i < (instance.output.Count - 1); i++)
             {
-                string temp = instance.output[i + 1];
-                instance.output[i] = temp;
+                instance.output[i] = instance.output[i + 1];
             }
             instance.output[instance.lines - 1] = value + "\n";
         }

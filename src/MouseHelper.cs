@@ -43,10 +43,10 @@ public class MouseHelper : MonoBehaviour
     public static bool inRect(Canvas c,RectTransform rt)
     {
         Vector2 localPoint = localPosition(c);
-        float left = ((rt.localPosition.x)) - (rt.rect.width / 2.0f);
-        float right = ((rt.localPosition.x)) + (rt.rect.width / 2.0f);
-        float top = ((rt.localPosition.y)) + (rt.rect.height / 2.0f);
-        float bottom = ((rt.localPosition.y)) - (rt.rect.height / 2.0f);
+        float left = rt.localPosition.x - (rt.rect.width / 2.0f);
+        float right = rt.localPosition.x + (rt.rect.width / 2.0f);
+        float top = rt.localPosition.y + (rt.rect.height / 2.0f);
+        float bottom = rt.localPosition.y - (rt.rect.height / 2.0f);
         if (localPoint.x >= left && localPoint.x <= right && localPoint.y <= top && localPoint.y >= bottom)
         {
             return true;

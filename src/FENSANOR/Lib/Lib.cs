@@ -189,8 +189,7 @@ public class PubPriv {
 		RSACryptoServiceProvider csp = new RSACryptoServiceProvider();
 		csp.FromXmlString(_pub); // load key
 		byte[] d1 = Encoding.UTF8.GetBytes(data);
-		string result = Convert.ToBase64String(csp.Encrypt(d1, false));
-		return result;
+		return Convert.ToBase64String(csp.Encrypt(d1, false));
 	}
 
 	// Decrypt: read the RSA encrypted code of string we pass in using private key
@@ -201,9 +200,7 @@ public class PubPriv {
 		if (decBase64) {
 			d1 = Convert.FromBase64String(data);
 		}
-		byte[] d2 = csp.Decrypt(d1, false);
-		string result = Encoding.UTF8.GetString(d2);
-		return result;
+		return Encoding.UTF8.GetString(csp.Decrypt(d1, false));
 	}
 		
 	// EncryptList: encrypt delimited items from a string so complying with RSA length limits

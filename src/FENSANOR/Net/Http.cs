@@ -29,9 +29,7 @@ namespace FENSANOR.Net
 			using WebResponse response = request.GetResponse();
 			Stream stream = response.GetResponseStream();
 			using StreamReader reader = new StreamReader(stream);
-			string responseStr = reader.ReadToEnd();
-
-			return responseStr;
+			return reader.ReadToEnd();
 		}
 
 
@@ -40,8 +38,7 @@ namespace FENSANOR.Net
 			ready = false;
 			new Thread(() =>
 			{
-				string result = Get(url, value);
-				Http.response = result;
+				Http.response = Get(url, value);
 				ready = true;
 			}).Start();
 		}
@@ -95,9 +92,7 @@ namespace FENSANOR.Net
 			using WebResponse response = request.GetResponse();
 			Stream stream = response.GetResponseStream();
 			using StreamReader reader = new StreamReader(stream);
-			string responseStr = reader.ReadToEnd();
-
-			l.OnReturn(responseStr);
+			l.OnReturn(reader.ReadToEnd());
     }
     
 		public static IEnumerator Post_WebGL(string url, string value, Listener l)
