@@ -13,7 +13,7 @@ namespace Tests
         static Color Card(int k) { return Obj("Region (" + k + ") Board/Background").GetComponent<Image>().color; }
 
         [Fact]
-        public void E1_GridAndRegionListAddRemovePick()
+        public void GridAndRegionListAddRemovePick()
         {
             Harness.Start("Editor");
             Harness.Run("wait 0.2\n");
@@ -31,7 +31,7 @@ namespace Tests
         }
 
         [Fact]
-        public void E2_EditModesPaintInTheEditAreaAndWasdMovesTheCamera()
+        public void EditModesPaintInTheEditAreaAndWasdMovesTheCamera()
         {
             Harness.Start("Editor");
             Harness.Run("wait 0.2\npress Add Region\n");
@@ -63,7 +63,7 @@ namespace Tests
         }
 
         [Fact]
-        public void E3_FileSliderSaveAndLoad()
+        public void FileSliderSaveAndLoad()
         {
             Harness.Start("Editor");
             string o = Harness.Run("wait 0.2\nslide File Slider 8\npress Load\nwait 0.5\n");

@@ -66,7 +66,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G1_StartUpSharesTheSavedMapAndOpensTheFirstTurn()
+        public void StartUpSharesTheSavedMapAndOpensTheFirstTurn()
         {
             StartGame(3, 4);
             string log = Harness.output.ToString();
@@ -87,7 +87,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G2_PurchaseWithinThePointsThenDone()
+        public void PurchaseWithinThePointsThenDone()
         {
             StartGame();
             int points = GameManager.instance.productionPoints[0];
@@ -109,7 +109,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G3_AttackABorderingEnemyRegion()
+        public void AttackABorderingEnemyRegion()
         {
             StartGame();
             Harness.Run("press Purchase Done\nwait 0.1");
@@ -134,7 +134,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G4_MoveUnitsToABorderingOwnRegion()
+        public void MoveUnitsToABorderingOwnRegion()
         {
             StartGame();
             Harness.Run("press Purchase Done\nwait 0.1");
@@ -156,7 +156,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G5_ShiftClickAddsATank()
+        public void ShiftClickAddsATank()
         {
             StartGame();
             Harness.Run("press Purchase Done\nwait 0.1\nhold LeftShift");
@@ -168,7 +168,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G6_EndTurnPlacesUnitsThenTheComputerPlays()
+        public void EndTurnPlacesUnitsThenTheComputerPlays()
         {
             // with seed 5 an own region lies under the End Turn button
             StartGame(seed: 5);
@@ -196,7 +196,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G6_AComputerPlayerWithOneRegionPlacesWhatItBought()
+        public void AComputerPlayerWithOneRegionPlacesWhatItBought()
         {
             StartGame();
             Harness.Run("press Purchase Done");
@@ -213,7 +213,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G6_TheComputerWaitsForEachBattleToEnd()
+        public void TheComputerWaitsForEachBattleToEnd()
         {
             StartGame();
             Harness.Run("press Purchase Done");
@@ -229,7 +229,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G6_UnitsGatheredIntoARegionStayWhenItSendsItsOwnOn()
+        public void UnitsGatheredIntoARegionStayWhenItSendsItsOwnOn()
         {
             StartGame();
             Harness.Run("press Purchase Done");
@@ -242,7 +242,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G7_WinnerAndLoserScreens()
+        public void WinnerAndLoserScreens()
         {
             StartGame();
             Harness.Run("press Purchase Done");
@@ -267,7 +267,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G8_PauseMenuSavesDragSettings()
+        public void PauseMenuSavesDragSettings()
         {
             StartGame();
             Harness.Run("press Purchase Done");
@@ -286,7 +286,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G9_HelpPagesHoldTheGame()
+        public void HelpPagesHoldTheGame()
         {
             StartGame();
             Harness.Run("press Purchase Done");
@@ -307,7 +307,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G10_CameraPansWithinBoundsAndLetterboxes()
+        public void CameraPansWithinBoundsAndLetterboxes()
         {
             StartGame();
             Harness.Run("press Purchase Done\nwait 0.1");

@@ -33,7 +33,7 @@ namespace Tests
         }
 
         [Fact]
-        public void K1_KeyValueFileLoadsFlatAndByBranch()
+        public void KeyValueFileLoadsFlatAndByBranch()
         {
             string file = Path.GetTempFileName();
             File.WriteAllText(file, "# settings\nname: hex\ncount: 3\n{ video\nscale: 1.5\nfull: true\n}\n");
@@ -50,7 +50,7 @@ namespace Tests
         }
 
         [Fact]
-        public void K2_StackHexStringStackAndPackStack()
+        public void StackHexStringStackAndPackStack()
         {
             Stack s = new Stack();
             s.PutInt(-2);
@@ -83,7 +83,7 @@ namespace Tests
         }
 
         [Fact]
-        public void K3_ChunkzPubPrivAndCiphers()
+        public void ChunkzPubPrivAndCiphers()
         {
             Harness.Fresh();
             Chunkz chunkz = new GameObject("Chunkz").AddComponent<Chunkz>();
@@ -117,7 +117,7 @@ namespace Tests
         }
 
         [Fact]
-        public void K4_HttpGetAndPostAgainstLoopback()
+        public void HttpGetAndPostAgainstLoopback()
         {
             Harness.Fresh();
             int port = Ports.Free();
@@ -179,7 +179,7 @@ namespace Tests
         }
 
         [Fact]
-        public void K5_ConsoleOptionsMouseAudioAndGamePad()
+        public void ConsoleOptionsMouseAudioAndGamePad()
         {
             Harness.Fresh();
             GameObject go = new GameObject("Console");

@@ -50,7 +50,7 @@ namespace Tests
         static string Pref(string k) { return PlayerPrefs.GetString(k); }
 
         [Fact]
-        public void L1_LogInOutcomes()
+        public void LogInOutcomes()
         {
             string o = Run("type User alice", "press Login", W, "type User", "type Password pw", "press Login", W);
             Assert.DoesNotContain("[show] Canvas/Loading", o);
@@ -103,7 +103,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L2_RegisterAndReregister()
+        public void RegisterAndReregister()
         {
             string o = Run("press Register", "type RegUser bob", "press Register Submit", W);
             Assert.Contains("[text] Canvas/RegCodeScreen/Register User = \"bob\"", o);
@@ -128,7 +128,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L3_RememberClearCancelAndKeys()
+        public void RememberClearCancelAndKeys()
         {
             Run("press Register");
             Register("carol", "pw");
@@ -168,7 +168,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L4_StoreAskedAfterLogin()
+        public void StoreAskedAfterLogin()
         {
             Run("press Register");
             Register("dave", "pw");

@@ -15,7 +15,7 @@ namespace Tests
         }
 
         [Fact]
-        public void X1_MouseCanvasListAndScreensShowTheirValues()
+        public void MouseCanvasListAndScreensShowTheirValues()
         {
             Harness.Start("Tester");
             string o = Harness.Run("wait 0.1\n");
@@ -34,7 +34,7 @@ namespace Tests
         }
 
         [Fact]
-        public void X2_ButtonAndCheckUnderThePointer()
+        public void ButtonAndCheckUnderThePointer()
         {
             Harness.Start("Tester");
             Harness.Run("wait 0.1\n");

@@ -7,7 +7,7 @@ namespace Tests
     public class TitleTests
     {
         [Fact]
-        public void T1_PlayersSliderShowsAndSavesAtLeastTwo()
+        public void PlayersSliderShowsAndSavesAtLeastTwo()
         {
             Harness.Start("Title");
             string o = Harness.Run("wait 0.1\nslide Players 6\n");
@@ -20,7 +20,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T2_StartSavesAMapIdOfThatSizeAndLoadsTheGame()
+        public void StartSavesAMapIdOfThatSizeAndLoadsTheGame()
         {
             foreach (var (size, lo, hi) in new[] { ("Small", 0, 3), ("Medium", 4, 7), ("Large", 8, 8) })
             {
@@ -33,7 +33,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T3_ExitQuitsPrivacyOpensItsAddressEditLogs()
+        public void ExitQuitsPrivacyOpensItsAddressEditLogs()
         {
             Harness.Start("Title");
             string o = Harness.Run("wait 0.1\npress Privacy Policy\npress Edit\npress Exit\nwait 1\n");
@@ -42,7 +42,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T4_GamePadChangesPlayersAndMapSizeAndStarts()
+        public void GamePadChangesPlayersAndMapSizeAndStarts()
         {
             Harness.Start("Title", 2);
             string o = Harness.Run("wait 0.1\nbutton joystick 1 button 7\nbutton joystick 1 button 7\nbutton joystick 1 button 6\n");
@@ -56,7 +56,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T5_TextFlashCyclesColours()
+        public void TextFlashCyclesColours()
         {
             Harness.Start("Title");
             TextMeshProUGUI title = Harness.Find<TextMeshProUGUI>("Title");
